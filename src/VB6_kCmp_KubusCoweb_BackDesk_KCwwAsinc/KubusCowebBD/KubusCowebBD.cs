@@ -18,7 +18,7 @@ namespace KPeCowebBD
         private object g_data_in;
         private object g_data_out;
         private string g_Txterror;
-        private string g_valueA, g_valueB;
+        private string g_servidor, g_puerto;
 
         public object AS_ApplyUpdates(string ProviderName, object Delta, int MaxErrors, out int ErrorCount, ref object OwnerData)
         {
@@ -486,7 +486,7 @@ namespace KPeCowebBD
 
         private void InicializaServer()
         {
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_servidor, g_puerto);
 
             if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
             {
@@ -498,8 +498,8 @@ namespace KPeCowebBD
 
         public void Set_Appserver(string valueA, string valueB)
         {
-            this.g_valueA = valueA;
-            this.g_valueB = valueB;
+            this.g_servidor = valueA;
+            this.g_puerto = valueB;
 
             com = new ServiceWrapper<IKPeCowebWCF>(valueA, valueB).Channel;
         }

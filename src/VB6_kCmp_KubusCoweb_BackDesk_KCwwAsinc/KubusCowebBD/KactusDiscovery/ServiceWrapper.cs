@@ -6,12 +6,11 @@ namespace KactusDiscovery
     {
         public T Channel { get; private set; }
 
-        // valueA: host del servidor de aplicaciones, valueB: puerto TCP
-        public ServiceWrapper(string valueA, string valueB)
+        public ServiceWrapper(string servidor, string puerto)
         {
             string nombre = typeof(T).Name.Substring(1);
             ChannelFactory<T> factory = new ChannelFactory<T>(new NetTcpBinding(SecurityMode.None),
-                new EndpointAddress("net.tcp://" + valueA + ":" + valueB + "/" + nombre));
+                new EndpointAddress("net.tcp://" + servidor + ":" + puerto + "/" + nombre));
             Channel = factory.CreateChannel();
         }
     }
