@@ -135,7 +135,7 @@ namespace KPeCowebBD
             }
             catch (TimeoutException ex)
             {
-                throw new COMException(ex.GetType().FullName + Message);
+                throw new COMException(ex.GetType().FullName + MensajeInactividad);
             }
             catch (Exception ex)
             {
@@ -160,7 +160,7 @@ namespace KPeCowebBD
             }
             catch (TimeoutException ex)
             {
-                throw new COMException(ex.GetType().FullName + Message);
+                throw new COMException(ex.GetType().FullName + MensajeInactividad);
             }
             catch (Exception ex)
             {
@@ -185,7 +185,7 @@ namespace KPeCowebBD
             }
             catch (TimeoutException ex)
             {
-                throw new COMException(ex.GetType().FullName + Message);
+                throw new COMException(ex.GetType().FullName + MensajeInactividad);
             }
             catch (Exception ex)
             {
@@ -210,7 +210,7 @@ namespace KPeCowebBD
             }
             catch (TimeoutException ex)
             {
-                throw new COMException(ex.GetType().FullName + Message);
+                throw new COMException(ex.GetType().FullName + MensajeInactividad);
             }
             catch (Exception ex)
             {
@@ -235,7 +235,7 @@ namespace KPeCowebBD
             }
             catch (TimeoutException ex)
             {
-                throw new COMException(ex.GetType().FullName + Message);
+                throw new COMException(ex.GetType().FullName + MensajeInactividad);
             }
             catch (Exception ex)
             {
@@ -303,11 +303,11 @@ namespace KPeCowebBD
             }
             catch (CommunicationException ex)
             {
-                throw new COMException(ex.GetType().FullName + Message);
+                throw new COMException(ex.GetType().FullName + MensajeInactividad);
             }
             catch (TimeoutException ex)
             {
-                throw new COMException(ex.GetType().FullName + Message);
+                throw new COMException(ex.GetType().FullName + MensajeInactividad);
             }
             catch (Exception ex)
             {
@@ -327,11 +327,11 @@ namespace KPeCowebBD
             }
             catch (CommunicationException ex)
             {
-                throw new COMException(ex.GetType().FullName + "  " + Message);
+                throw new COMException(ex.GetType().FullName + "  " + MensajeInactividad);
             }
             catch (TimeoutException ex)
             {
-                throw new COMException(ex.GetType().FullName + "  " + Message);
+                throw new COMException(ex.GetType().FullName + "  " + MensajeInactividad);
             }
             catch (Exception ex)
             {
@@ -351,11 +351,11 @@ namespace KPeCowebBD
             }
             catch (CommunicationException ex)
             {
-                throw new COMException(ex.GetType().FullName + "  " + Message);
+                throw new COMException(ex.GetType().FullName + "  " + MensajeInactividad);
             }
             catch (TimeoutException ex)
             {
-                throw new COMException(ex.GetType().FullName + "  " + Message);
+                throw new COMException(ex.GetType().FullName + "  " + MensajeInactividad);
             }
             catch (Exception ex)
             {
@@ -379,11 +379,11 @@ namespace KPeCowebBD
             }
             catch (CommunicationException ex)
             {
-                throw new COMException(ex.GetType().FullName + "  " + Message);
+                throw new COMException(ex.GetType().FullName + "  " + MensajeInactividad);
             }
             catch (TimeoutException ex)
             {
-                throw new COMException(ex.GetType().FullName + "  " + Message);
+                throw new COMException(ex.GetType().FullName + "  " + MensajeInactividad);
             }
             catch (Exception ex)
             {
@@ -405,11 +405,11 @@ namespace KPeCowebBD
             }
             catch (CommunicationException ex)
             {
-                throw new COMException(ex.GetType().FullName + "  " + Message);
+                throw new COMException(ex.GetType().FullName + "  " + MensajeInactividad);
             }
             catch (TimeoutException ex)
             {
-                throw new COMException(ex.GetType().FullName + "  " + Message);
+                throw new COMException(ex.GetType().FullName + "  " + MensajeInactividad);
             }
             catch (Exception ex)
             {
@@ -430,11 +430,11 @@ namespace KPeCowebBD
             }
             catch (CommunicationException ex)
             {
-                throw new COMException(ex.GetType().FullName + "  " + Message);
+                throw new COMException(ex.GetType().FullName + "  " + MensajeInactividad);
             }
             catch (TimeoutException ex)
             {
-                throw new COMException(ex.GetType().FullName + "  " + Message);
+                throw new COMException(ex.GetType().FullName + "  " + MensajeInactividad);
             }
             catch (Exception ex)
             {
@@ -494,7 +494,7 @@ namespace KPeCowebBD
             }
         }
 
-        private string Message = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
+        private string MensajeInactividad = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
 
         public void Set_Appserver(string valueA, string valueB)
         {
