@@ -67,7 +67,7 @@ namespace KPeCowebBD
             if (Params is System.DBNull)
                 Params = "";
             object[] params_;
-            if (Params is object[] && !(Params is System.DBNull))
+            if (Params is object[])
             {
                 params_ = (object[])Params;
             }
@@ -396,8 +396,7 @@ namespace KPeCowebBD
             try
             {
                 object[] data_in = (object[])pDataIN;
-                int result = com.GenerarRMT(data_in);
-                return result;
+                return com.GenerarRMT(data_in);
             }
             catch (FaultException ex)
             {
